@@ -810,8 +810,6 @@ namespace NumberEditors
         /// <returns></returns>
         private bool take(long change)
         {
-            long result = number + change;
-
             // Text typed since the last validation is parsed first, so number and empty reflect
             // it.
             if (validated == false)
@@ -820,6 +818,9 @@ namespace NumberEditors
                 //to consider all digits.
                 txtHexa_Validating(this, new CancelEventArgs());
             }
+
+            // The step is taken from the number just parsed.
+            long result = number + change;
 
             //Update Value but insure value will be checked in Value property in case there is one unwanted value issue.
             if (empty)

@@ -176,6 +176,16 @@ namespace NumberEditors.Tests
         }
 
         [Fact]
+        public void KeyRightAfterTypingStepsFromTheTypedNumber()
+        {
+            editor.Value = 10;
+            box.SelectAll();
+            type("50");
+            press(Keys.Up);
+            Assert.Equal("51", box.Text);
+        }
+
+        [Fact]
         public void EachBaseHasItsOwnFormat()
         {
             editor.Value = 5;
