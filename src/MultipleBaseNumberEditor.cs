@@ -448,14 +448,13 @@ namespace NumberEditors
                         {
                             maximum = value;
 
-                            // numerals is the digit count of maximum in each base:
-                            // ceil(log10(maximum + 1) / log10(base)). Maximum 100 needs 2 hex
-                            // digits ("64"); maximum 300 needs 3 ("12C"). It sets both the pad
-                            // width and how many digits may be typed.
+                            // numerals is the digit count of maximum written in each base.
+                            // Maximum 100 needs 2 hex digits ("64"); maximum 300 needs 3 ("12C").
+                            // It sets both the pad width and how many digits may be typed.
                             foreach (BaseNumberSettings baseSettings in settings)
                             {
                                 //The base may be variable from the property change.
-                                baseSettings.numerals = (int)Math.Ceiling(Math.Log10(maximum + 1) / Math.Log10(baseSettings.Value));
+                                baseSettings.numerals = Convert.ToString(maximum, baseSettings.Value).Length;
                             }
 
                             // Lowering the maximum drags the current value down through Value,

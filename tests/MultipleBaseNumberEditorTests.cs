@@ -279,5 +279,15 @@ namespace NumberEditors.Tests
             press(Keys.Up);
             Assert.Equal("10", box.Text);
         }
+
+        [Fact]
+        public void DigitCountOfTheMaximumIsExact()
+        {
+            editor.Maximum = 511;
+            editor.Value = 7;
+            editor.Base = BaseNumber.Octet;
+            editor.ConfigOctal.PadLeft = true;
+            Assert.Equal("007", box.Text);
+        }
     }
 }
