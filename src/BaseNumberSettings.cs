@@ -120,7 +120,7 @@ namespace NumberEditors
         /// </summary>
         [Category("Appearance"),
         Description("Gets or sets if the prefix should be displayed. Is alway false if there is no preffix."),
-        DefaultValue(true),
+        DefaultValue(false),
         Browsable(true)]
         public bool DisplayPrefix
         {
@@ -158,7 +158,7 @@ namespace NumberEditors
         /// </summary>
         [Category("Appearance"),
         Description("Gets or sets if the prefix should be displayed."),
-        DefaultValue(true),
+        DefaultValue(false),
         Browsable(true)]
         public bool DisplaySuffix
         {
