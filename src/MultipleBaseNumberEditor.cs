@@ -148,10 +148,10 @@ namespace NumberEditors
             this.txtNumber.Name = "txtNumber";
             this.txtNumber.Size = new System.Drawing.Size(86, 20);
             this.txtNumber.TabIndex = 0;
-            this.txtNumber.TextChanged += new System.EventHandler(this.txtHexa_TextChanged);
-            this.txtNumber.KeyDown += new System.Windows.Forms.KeyEventHandler(this.txtHexa_KeyDown);
-            this.txtNumber.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.txtHexa_KeyPress);
-            this.txtNumber.Validating += new System.ComponentModel.CancelEventHandler(this.txtHexa_Validating);
+            this.txtNumber.TextChanged += new System.EventHandler(this.txtNumber_TextChanged);
+            this.txtNumber.KeyDown += new System.Windows.Forms.KeyEventHandler(this.txtNumber_KeyDown);
+            this.txtNumber.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.txtNumber_KeyPress);
+            this.txtNumber.Validating += new System.ComponentModel.CancelEventHandler(this.txtNumber_Validating);
             // 
             // btnBase
             // 
@@ -162,7 +162,7 @@ namespace NumberEditors
             this.btnBase.TabIndex = 1;
             this.btnBase.UseVisualStyleBackColor = true;
             this.btnBase.Visible = false;
-            this.btnBase.Click += new System.EventHandler(this.btnHexa_Click);
+            this.btnBase.Click += new System.EventHandler(this.btnBase_Click);
             // 
             // panelNumber
             // 
@@ -815,7 +815,7 @@ namespace NumberEditors
             {
                 //A validating event has not compiled the number with the actual text in the text box...Must do it,
                 //to consider all digits.
-                txtHexa_Validating(this, new CancelEventArgs());
+                txtNumber_Validating(this, new CancelEventArgs());
             }
 
             // The step is taken from the number just parsed.
@@ -857,7 +857,7 @@ namespace NumberEditors
         /// <summary>
         /// Pass to the next base.
         /// </summary>
-        private void btnHexa_Click(object sender, EventArgs e)
+        private void btnBase_Click(object sender, EventArgs e)
         {
             // Each click moves to the next base in the cycle Binary, Octet, Decimal, Hexadecimal,
             // then back to Binary.
@@ -883,7 +883,7 @@ namespace NumberEditors
         /// <summary>
         /// Handles the keypress in text control.
         /// </summary>
-        private void txtHexa_KeyPress(object sender, KeyPressEventArgs e)
+        private void txtNumber_KeyPress(object sender, KeyPressEventArgs e)
         {
             bool noRoomForNewChar = true;
 
@@ -957,7 +957,7 @@ namespace NumberEditors
         /// <summary>
         /// Value change dur to arrow, page up and down.
         /// </summary>
-        private void txtHexa_KeyDown(object sender, KeyEventArgs e)
+        private void txtNumber_KeyDown(object sender, KeyEventArgs e)
         {
             // ReadOnly also disables stepping with the arrow and page keys.
             if (!ReadOnly)
@@ -1016,7 +1016,7 @@ namespace NumberEditors
         /// <summary>
         /// Insure text is well formed then give to number the value.
         /// </summary>
-        private void txtHexa_Validating(object sender, CancelEventArgs e)
+        private void txtNumber_Validating(object sender, CancelEventArgs e)
         {
             long res;
             string buffer = txtNumber.Text;
@@ -1175,7 +1175,7 @@ namespace NumberEditors
         /// Insure validation code will be fired when value is needed.
         /// Only used for PadLeft base number, only works for padLeft character == '0'
         /// </summary>
-        private void txtHexa_TextChanged(object sender, EventArgs e)
+        private void txtNumber_TextChanged(object sender, EventArgs e)
         {
             // Any edit marks the text unparsed, so take parses it before stepping.
             validated = false;
@@ -1190,7 +1190,7 @@ namespace NumberEditors
                 // Text that does not parse is replaced by the last valid value. updating stops
                 // recursion, since updateText sets Text and raises TextChanged again.
                 updating = true;
-                txtHexa_Validating(this, new CancelEventArgs());
+                txtNumber_Validating(this, new CancelEventArgs());
                 updateText();
                 updating = false;
             }
