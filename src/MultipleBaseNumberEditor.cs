@@ -788,9 +788,7 @@ namespace NumberEditors
             if (displayAllBaseConversions)
             {
                 //Build a message with all base values.
-                string strinReverseOrder = "Binary: {0}\r\nOctal: {1}\r\nDecimal: {2}\r\nHexadecimal: {3}";
-
-                string message = string.Format(strinReverseOrder,
+                string message = string.Format("Binary: {0}\r\nOctal: {1}\r\nDecimal: {2}\r\nHexadecimal: {3}",
                     Convert.ToString(number, binarySettings.Value),
                     Convert.ToString(number, octalSettings.Value),
                     Convert.ToString(number, decimalSettings.Value),
