@@ -1131,7 +1131,7 @@ namespace NumberEditors
         }
 
         /// <summary>
-        /// Try to parse the text to a binary number by handling exceptions from Convert.Torint64.
+        /// Try to parse the text to a binary number by handling exceptions from Convert.ToInt64.
         /// </summary>
         private static bool tryParseBinary(string value, out long result)
         {
@@ -1151,7 +1151,7 @@ namespace NumberEditors
         }
 
         /// <summary>
-        /// Try to parse the text to a octal number by handling exceptions from Convert.Torint64.
+        /// Try to parse the text to a octal number by handling exceptions from Convert.ToInt64.
         /// </summary>
         private static bool tryParseOctet(string value, out long result)
         {
