@@ -1057,7 +1057,6 @@ namespace NumberEditors
                 switch (baseNumber)
                 {
                     case BaseNumber.Binary:
-                        res = 0;
                         if (tryParseBinary(buffer, out res)) //Well formdness
                         {
                             // Value clamps the parsed number into range and raises ValueChanged
@@ -1072,7 +1071,6 @@ namespace NumberEditors
                         }
                         break;
                     case BaseNumber.Octet:
-                        res = 0;
                         if (tryParseOctet(buffer, out res))
                         {
                             Value = res;
@@ -1083,7 +1081,6 @@ namespace NumberEditors
                         }
                         break;
                     case BaseNumber.Decimal:
-                        res = 0;
                         // This parses with the current culture and the default integer style, so
                         // surrounding spaces and a leading sign are accepted. A negative result is
                         // clamped to Minimum by Value.
@@ -1097,7 +1094,6 @@ namespace NumberEditors
                         }
                         break;
                     case BaseNumber.Hexadecimal:
-                        res = 0;
                         if (long.TryParse(buffer, System.Globalization.NumberStyles.HexNumber,
                             CultureInfo.CurrentCulture.NumberFormat, out res))
                         {
